@@ -268,7 +268,7 @@ namespace StrongDelivery
                     {
                         creature.mainBodyChunk.vel.Scale(new Vector2(-0.5f, -0.5f));
                         self.bodyChunks[0].vel = creature.mainBodyChunk.vel;
-                        self.bodyChunks[1].vel = creature.mainBodyChunk.vel;
+                        if (self.bodyChunks.Length > 1) self.bodyChunks[1].vel = creature.mainBodyChunk.vel;
                     }
                     else
                     {

@@ -148,6 +148,7 @@ namespace StrongDelivery.Tests
         [InlineData("target at zero health", -16f, -1.5f, -0.3f, false, 2, SoundID.Spear_Stick_In_Creature)]
         [InlineData("fast hit", 36f, 0f, 0.2f, false, 2, SoundID.Big_Needle_Worm_Impale_Terrain)]
         [InlineData("small target", 28.8f, 2.7f, 0.2f, false, 2, SoundID.Big_Needle_Worm_Impale_Terrain)]
+        [InlineData("one-chunk thrown creature", -16f, -1.5f, 0.6f, false, 2, SoundID.Big_Needle_Worm_Impale_Terrain)]
         public void SlamOutcomes(string targetKind, float x, float y, float health, bool dead, int sounds, SoundID lastSound)
         {
             Scene scene = new Scene();
@@ -157,6 +158,7 @@ namespace StrongDelivery.Tests
                 case "dead target": scene.target.State.dead = true; break;
                 case "target at zero health": ((HealthState)scene.target.State).health = 0.5f; break;
                 case "small target": scene.target.abstractCreature.creatureTemplate.smallCreature = true; break;
+                case "one-chunk thrown creature": scene.thrown.bodyChunks = new[] { scene.thrown.bodyChunks[0] }; break;
             }
             scene.Toss();
             if (targetKind == "fast hit")
