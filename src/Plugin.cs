@@ -32,7 +32,7 @@ namespace StrongDelivery
                 On.Creature.TerrainImpact += Creature_TerrainImpact;
                 On.RainWorldGame.Win += Clear;
                 On.Creature.Update += Creature_Update;
-                On.Player.Collide += WHYAREYOULIKETHIS;
+                On.Player.Collide += Player_Collide;
 
 
             }
@@ -290,7 +290,7 @@ namespace StrongDelivery
         /// Player overrides Collide, so a thrown slugcat (a pup, for example) never reaches the
         /// PhysicalObject hook. This repeats the same slam logic for that case.
         /// </summary>
-        public static void WHYAREYOULIKETHIS(On.Player.orig_Collide orig, Player c, PhysicalObject otherObject, int myChunk, int otherChunk)
+        public static void Player_Collide(On.Player.orig_Collide orig, Player c, PhysicalObject otherObject, int myChunk, int otherChunk)
         {
             orig.Invoke(c, otherObject, myChunk, otherChunk);
             // c is the thrown player, looked up as the key. The thrower is stored only as the kill
