@@ -54,7 +54,7 @@ namespace StrongDelivery
 
             Creature creature = null;
 
-            bool p;
+            bool powerThrow;
             if (player.slugcatStats.name == MoreSlugcatsEnums.SlugcatStatsName.Gourmand)
             {
                 creature = player.grasps[grasp]?.grabbed as Creature;
@@ -63,22 +63,22 @@ namespace StrongDelivery
                     // Slugpups thrown upward outside a flip are left to the normal toss. Creatures
                     // as heavy as or heavier than the player are left alone too, as are throws
                     // while exhausted or crawling.
-                    if (!(creature is Player pl2 && pl2.isSlugpup && player.input[0].y == 1 && player.animation != Player.AnimationIndex.Flip)
+                    if (!(creature is Player pup && pup.isSlugpup && player.input[0].y == 1 && player.animation != Player.AnimationIndex.Flip)
                     && creature.TotalMass < player.TotalMass && !player.gourmandExhausted && player.bodyMode != Player.BodyModeIndex.Crawl)
                     {
                         // Holding down cancels the power throw unless the player is flipping.
-                        p = player.input[0].y != -1 || player.animation == Player.AnimationIndex.Flip;
+                        powerThrow = player.input[0].y != -1 || player.animation == Player.AnimationIndex.Flip;
 
                     }
-                    else p = false;
+                    else powerThrow = false;
                 }
-                else p = false;
+                else powerThrow = false;
             }
 
-            else p = false;
+            else powerThrow = false;
 
 
-            if (p)
+            if (powerThrow)
             {
                 IntVector2 deldir = new IntVector2(player.ThrowDirection, 0);
 
