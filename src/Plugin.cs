@@ -199,25 +199,25 @@ namespace StrongDelivery
                     float dmg = creature.TotalMass * 2f;
                     int str = 60;
 
-                    int aa = slam.inAirCounter;
+                    int airtime = slam.inAirCounter;
                     // Stun steps by 60 per full 7 units of speed: speed 20 gives floor(2.86)=2, so
                     // 120. It is capped at 240, and anything under 25 (speed below 7) becomes
                     // zero.
                     str *= (int)(Mathf.Floor(Mathf.Abs(creature.mainBodyChunk.vel.magnitude) / 7f));
-                    Debug.Log(aa);
+                    Debug.Log(airtime);
 
                     // Airtime tiers scale the base of twice the thrown creature's mass: under 10
                     // updates x1, 10-14 x2, 15-19 x3, 20 or more x5. A mass of 0.7 held for 20
                     // updates deals 7.
-                    if (aa < 10)
+                    if (airtime < 10)
                     {
                         dmg *= 1;
                     }
-                    else if (aa < 15)
+                    else if (airtime < 15)
                     {
                         dmg *= 2;
                     }
-                    else if (aa < 20)
+                    else if (airtime < 20)
                     {
                         dmg *= 3;
                     }
@@ -303,19 +303,19 @@ namespace StrongDelivery
                     float dmg = c.TotalMass * 2f;
                     int str = 60;
 
-                    int aa = slam.inAirCounter;
+                    int airtime = slam.inAirCounter;
                     str *= (int)(Mathf.Floor(Mathf.Abs(c.mainBodyChunk.vel.magnitude) / 7f));
-                    Debug.Log(aa);
+                    Debug.Log(airtime);
 
-                    if (aa < 10)
+                    if (airtime < 10)
                     {
                         dmg *= 1;
                     }
-                    else if (aa < 15)
+                    else if (airtime < 15)
                     {
                         dmg *= 2;
                     }
-                    else if (aa < 20)
+                    else if (airtime < 20)
                     {
                         dmg *= 3;
                     }
