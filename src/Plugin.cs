@@ -171,11 +171,11 @@ namespace StrongDelivery
             public AbstractCreature killTagHolder;
 
             public int inAirCounter;
-            public slammin(bool c, AbstractCreature kil, int a)
+            public slammin(bool can, AbstractCreature killTagHolder, int inAirCounter)
             {
-                can = c;
-                killTagHolder = kil;
-                inAirCounter = a;
+                this.can = can;
+                this.killTagHolder = killTagHolder;
+                this.inAirCounter = inAirCounter;
             }
 
         }
