@@ -94,10 +94,9 @@ namespace StrongDelivery
 
                 if (ModManager.MMF && player.bodyMode == Player.BodyModeIndex.ZeroG && MMF.cfgUpwardsSpearThrow.Value)
                 {
-                    int num = player.input[0].y;
-                    if (num != 0)
+                    if (player.input[0].y != 0)
                     {
-                        deldir = new IntVector2(0, num);
+                        deldir = new IntVector2(0, player.input[0].y);
                     }
                     else
                     {
@@ -234,11 +233,11 @@ namespace StrongDelivery
 
                     if (!(otherObject as Creature).dead)
                     {
-                        self.room.ScreenMovement(new Vector2?(self.bodyChunks[0].pos), creature.mainBodyChunk.vel * dmg * self.bodyChunks[0].mass * 0.1f, Mathf.Max((dmg * self.bodyChunks[0].mass - 30f) / 50f, 0f));
+                        self.room.ScreenMovement(self.bodyChunks[0].pos, creature.mainBodyChunk.vel * dmg * self.bodyChunks[0].mass * 0.1f, Mathf.Max((dmg * self.bodyChunks[0].mass - 30f) / 50f, 0f));
                         self.room.PlaySound(SoundID.Slugcat_Terrain_Impact_Hard, creature.mainBodyChunk);
 
                         (otherObject as Creature).SetKillTag(slam.killTagHolder);
-                        (otherObject as Creature).Violence(null, new Vector2?(new Vector2(creature.mainBodyChunk.vel.x, creature.mainBodyChunk.vel.y)), otherObject.firstChunk, null, Creature.DamageType.Blunt, dmg, (str < 25) ? 0f : str);
+                        (otherObject as Creature).Violence(null, creature.mainBodyChunk.vel, otherObject.firstChunk, null, Creature.DamageType.Blunt, dmg, (str < 25) ? 0f : str);
                         // Big jellyfish are killed outright. They are also treated as small so the
                         // thrower is not bounced back off them.
                         if (otherObject is MoreSlugcats.BigJellyFish)
@@ -331,11 +330,11 @@ namespace StrongDelivery
                     bool kinetic = (otherObject as Creature).abstractCreature.creatureTemplate.smallCreature;
                     if (!(otherObject as Creature).dead)
                     {
-                        c.room.ScreenMovement(new Vector2?(c.bodyChunks[0].pos), c.mainBodyChunk.vel * dmg * c.bodyChunks[0].mass * 0.1f, Mathf.Max((dmg * c.bodyChunks[0].mass - 30f) / 50f, 0f));
+                        c.room.ScreenMovement(c.bodyChunks[0].pos, c.mainBodyChunk.vel * dmg * c.bodyChunks[0].mass * 0.1f, Mathf.Max((dmg * c.bodyChunks[0].mass - 30f) / 50f, 0f));
                         c.room.PlaySound(SoundID.Slugcat_Terrain_Impact_Hard, c.mainBodyChunk);
 
                         (otherObject as Creature).SetKillTag(slam.killTagHolder);
-                        (otherObject as Creature).Violence(null, new Vector2?(new Vector2(c.mainBodyChunk.vel.x, c.mainBodyChunk.vel.y)), otherObject.firstChunk, null, Creature.DamageType.Blunt, dmg, (str < 25) ? 0f : str);
+                        (otherObject as Creature).Violence(null, c.mainBodyChunk.vel, otherObject.firstChunk, null, Creature.DamageType.Blunt, dmg, (str < 25) ? 0f : str);
                         if (otherObject is MoreSlugcats.BigJellyFish)
                         {
                             kinetic = true;
